@@ -1,0 +1,166 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Builds a list of timed segments from node positions and pause times, then samples a position by
+/// accumulated time.
+/// </summary>
+public class MovementOrbit
+{
+    private float _myTime;
+
+    private float _movementSpeed;
+    private Vector3[] _positions;
+    private int _initialPositionIndex;
+    private float[] _pauseTimes;
+    private bool _orbitLoop;
+    private bool _reverse;
+
+    private List<MovementOrbitLine> _orbitLines;
+
+    /// <summary>
+    /// pauseTimes must have at least as many entries as positions; movementSpeed must be non-zero
+    /// because travel times divide by it.
+    /// </summary>
+    public MovementOrbit(float movementSpeed, Vector3[] positions, int initialPositionIndex, float[] pauseTimes, 
+        bool orbitLoop, bool reverse)
+    {
+        _orbitLines = new List<MovementOrbitLine>();
+        _positions = positions;
+        _initialPositionIndex = initialPositionIndex;
+        _pauseTimes = pauseTimes;
+        _movementSpeed = movementSpeed;
+        _orbitLoop = orbitLoop;
+        _reverse = reverse;
+
+        // Loop mode: each node gives a pause segment and then a move to the next node, and the
+        // last node links back to node 0.
+        if (_orbitLoop)
+        {
+            for (int i = 0; i < positions.Length; i++)
+            {
+                float fl;
+                // A pause is stored as pause times speed because GetCurrentPosition also scales
+                // time by speed, so it lasts pauseTimes[i] seconds.
+                fl = _pauseTimes[i] * _movementSpeed;
+                MovementOrbitLine line = new MovementOrbitLine(positions[i], positions[i], fl);
+                _orbitLines.Add(line);
+                if (i < positions.Length - 1)
+                {
+                    fl = Vector3.Distance(positions[i], positions[i + 1]);
+                    fl = fl / _movementSpeed;
+                    line = new MovementOrbitLine(positions[i], positions[i + 1], fl);
+                    _orbitLines.Add(line);
+                }
+                else
+                {
+                    fl = Vector3.Distance(positions[i], positions[0]);
+                    fl = fl / _movementSpeed;
+                    line = new MovementOrbitLine(positions[i], positions[0], fl);
+                    _orbitLines.Add(line);
+                }
+            }
+        }
+        else
+        {
+            for (int i = 0; i < positions.Length - 1; i++)
+            {
+                float fl;
+                fl = _pauseTimes[i] * _movementSpeed;
+                MovementOrbitLine line = new MovementOrbitLine(positions[i], positions[i], fl);
+                _orbitLines.Add(line);
+                if (i < positions.Length - 1)
+                {
+                    fl = Vector3.Distance(positions[i], positions[i + 1]);
+                    fl = fl / _movementSpeed;
+                    line = new MovementOrbitLine(positions[i], positions[i + 1], fl);
+                    _orbitLines.Add(line);
+                }
+                else
+                {
+                    fl = Vector3.Distance(positions[i], positions[0]);
+                    fl = fl / _movementSpeed;
+                    line = new MovementOrbitLine(positions[i], positions[0], fl);
+                    _orbitLines.Add(line);
+                }
+            }
+            for (int i = positions.Length - 1; i >= 0; i--)
+            {
+                float fl;
+                fl = _pauseTimes[i] * _movementSpeed;
+                MovementOrbitLine line = new MovementOrbitLine(positions[i], positions[i], fl);
+                _orbitLines.Add(line);
+                if (i > 0)
+                {
+                    fl = Vector3.Distance(positions[i], positions[i - 1]);
+                    fl = fl / _movementSpeed;
+                    line = new MovementOrbitLine(positions[i], positions[i - 1], fl);
+                    _orbitLines.Add(line);
+                }
+                else
+                {
+                    // At node 0 this adds a zero-length move, so its transition time is 0.
+                    fl = Vector3.Distance(positions[i], positions[0]);
+                    fl = fl / _movementSpeed;
+                    line = new MovementOrbitLine(positions[i], positions[0], fl);
+                    _orbitLines.Add(line);
+                }
+            }
+        }
+    }
+
+    public Vector3 GetCurrentPosition(float deltaTime)
+    {
+        // Time is counted in distance units, so a segment of length 6 at speed 3 takes 2 seconds.
+        _myTime += deltaTime * _movementSpeed;
+        if (_reverse)
+        {
+            _myTime = _myTime * -1;
+        }
+        
+        // Recomputed every call; if every segment has time 0 the modulo below gives NaN.
+        float totalTransitionTime = 0;
+        foreach (MovementOrbitLine line in _orbitLines)
+        {
+            totalTransitionTime += line.TransitionTime;
+        }
+
+        // Wraps time so the path repeats; with reverse on, the sign flips on every call, so the
+        // value swaps between positive and negative.
+        float newTime = _myTime % totalTransitionTime;
+        float accumulatedTransitionTime = 0;
+        int lineIndexToUse = 0;
+        for (int i = 0; i < _orbitLines.Count; i++)
+        {
+            MovementOrbitLine line = _orbitLines[i];
+            accumulatedTransitionTime += line.TransitionTime;
+            // Picks the first segment whose end time reaches newTime; if none does, index 0 is
+            // used.
+            if (accumulatedTransitionTime >= newTime)
+            {
+                lineIndexToUse = i;
+                break;
+            }
+        }
+        accumulatedTransitionTime -= _orbitLines[lineIndexToUse].TransitionTime;
+        float f2 = newTime - accumulatedTransitionTime;
+        // A zero-time segment here gives NaN or infinity, which Lerp clamps to 0..1.
+        float percentage = f2 / _orbitLines[lineIndexToUse].TransitionTime;
+        Vector3 result = Vector3.Lerp(_orbitLines[lineIndexToUse].StartPoint, _orbitLines[lineIndexToUse].EndPoint, percentage);
+
+        return result;
+    }
+
+    #region ILevelEntity
+
+    public void EnterLevel()
+    {
+        _myTime = 0;
+    }
+
+    public void ResetLevel()
+    {
+        _myTime = 0;
+    }
+    #endregion
+}

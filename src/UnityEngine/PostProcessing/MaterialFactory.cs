@@ -1,0 +1,52 @@
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.PostProcessing
+{
+    /// <summary>
+    /// Caches one material per shader name, so repeated lookups share a single instance until
+    /// Dispose destroys them all.
+    /// </summary>
+    public sealed class MaterialFactory : IDisposable
+    {
+        Dictionary<string, Material> m_Materials;
+
+        public MaterialFactory()
+        {
+            m_Materials = new Dictionary<string, Material>();
+        }
+
+        public Material Get(string shaderName)
+        {
+            Material material;
+
+            if (!m_Materials.TryGetValue(shaderName, out material))
+            {
+                var shader = Shader.Find(shaderName);
+                // Shader.Find returns null for an unknown name, which is reported as an
+                // ArgumentException.
+                if (shader == null)
+                    throw new ArgumentException(string.Format("Shader not found ({0})", shaderName));
+
+                // The name keeps only the text after the last '/': "A/B/Bloom" becomes "PostFX -
+                // Bloom".
+                material = new Material(shader)
+                {
+                    name = string.Format("PostFX - {0}", shaderName.Substring(shaderName.LastIndexOf("/") + 1)),
+                    hideFlags = HideFlags.DontSave
+                };
+                m_Materials.Add(shaderName, material);
+            }
+
+            return material;
+        }
+
+        public void Dispose()
+        {
+            foreach (var mat in m_Materials.Values)
+                GraphicsUtils.Destroy(mat);
+
+            m_Materials.Clear();
+        }
+    }
+}
