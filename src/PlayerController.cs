@@ -58,9 +58,9 @@ public class PlayerController : MonoBehaviour, ILevelEntity
             StartCoroutine(PlayerFall());
         }
 
-        // Front view uses CanWalkSafely, which refuses to step off an edge. Side view below uses
+        // Top view uses CanWalkSafely, which refuses to step off an edge. Side view below uses
         // CanWalk, which allows it, and the fall check above then takes over.
-        if(_cameraController.CameraState == CameraMainState.frontView && IsControllable)
+        if(_cameraController.CameraState == CameraMainState.topView && IsControllable)
         {
             //Horizontal movement
             if (GetActionCommand() == ActionCommand.left)
