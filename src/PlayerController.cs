@@ -767,6 +767,9 @@ public class PlayerController : MonoBehaviour, ILevelEntity
             yield return null;
         }
 
+        //Set final position
+        transform.position = targetPos;
+
         //Animation
         animation.Play("Stand");
 
