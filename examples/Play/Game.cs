@@ -53,7 +53,12 @@ public sealed class Game
             return State();
         string verb = words[0].ToLowerInvariant();
         if (verb == "press" && TryKeys(words, 1, out KeyCode[] pressed))
+        {
+            // A key held in the last frame is let go for a frame first, as a player would.
+            if (Array.Exists(pressed, Input.GetKey))
+                RunFrames(1);
             RunFrames(1, pressed);
+        }
         else if (verb == "hold" && words.Length > 2 && int.TryParse(words[1], out int frames) && frames > 0 && TryKeys(words, 2, out KeyCode[] held))
             RunFrames(frames, held);
         else if (verb == "wait" && words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds) && seconds >= 0f)

@@ -89,8 +89,8 @@ public static class Scenes
     /// <summary>
     /// The level on row z = 0, standing height y = 0; a block at (x, y, z) fills y..y+1. From the
     /// left: a wall, a step down, the save point, the entrance, a gap over the death zone, the
-    /// ladder up to the exit's ledge, the dialogue zone and the far edge. In front (z = -1), a
-    /// patch for the top view with the detector to its left and the enemy's patrol to its right.
+    /// ladder up to the exit's ledge (whose end the detector guards), the dialogue zone and the far
+    /// edge. In front (z = -1), a patch for the top view with the enemy's patrol to its right.
     /// </summary>
     private static void BuildLevel(string nextLevelName, bool isFinalLevel)
     {
@@ -108,6 +108,7 @@ public static class Scenes
         Block("Ladder", 5, 0, 1);
         Block("Ladder", 5, 1, 1);
         Block("Floor_Wall", 6, 1, 1);
+        Block("Floor_Wall", 7, 1, 1);
         Block("Exit", 6, 2, 2);
 
         GameObject deathZone = Make("DeathZone", null, null, new Vector3(2f, -4f, 0f));
@@ -218,16 +219,16 @@ public static class Scenes
     }
 
     /// <summary>
-    /// The detector's beam guards the cell left of the top-view patch; the saw, the lightning
-    /// cube and the sign stand behind the row, out of the way.
+    /// The detector's beam guards the end of the exit's ledge; the saw, the lightning cube and the
+    /// sign stand behind the row, out of the way.
     /// </summary>
     private static void BuildHazards()
     {
-        detector = Make("Detector", null, null, new Vector3(-1f, 0f, -1f)).AddComponent<DetectorController>();
+        detector = Make("Detector", null, null, new Vector3(7f, 2f, 1f)).AddComponent<DetectorController>();
         detector.lr = detector.gameObject.AddComponent<LineRenderer>();
-        detector.g1 = Make("G1", detector.transform, null, new Vector3(-1f, 0f, -1f));
-        detector.g2 = Make("G2", detector.transform, null, new Vector3(-1f, 2f, -1f));
-        GameObject ray = Make("Ray", detector.transform, "EnemyRay", new Vector3(-1f, 0f, -1f));
+        detector.g1 = Make("G1", detector.transform, null, new Vector3(7f, 2f, 1f));
+        detector.g2 = Make("G2", detector.transform, null, new Vector3(7f, 4f, 1f));
+        GameObject ray = Make("Ray", detector.transform, "EnemyRay", new Vector3(7f, 2f, 1f));
         Box(ray, new Vector3(0.2f, 2f, 0.2f), true);
 
         saw = Make("Saw", null, null, new Vector3(4f, 1f, 3f));
@@ -348,7 +349,7 @@ public static class Scenes
     /// </summary>
     private static void Block(string tag, int x, int y, int z)
     {
-        GameObject block = Make(tag, null, tag, new Vector3(x, y, z));
+        GameObject block = Make(tag + "Block", null, tag, new Vector3(x, y, z));
         block.layer = LayerMask.NameToLayer("levelElements");
         Box(block, new Vector3(1f, 1f, 1f), false);
     }
