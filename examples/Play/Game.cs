@@ -141,10 +141,20 @@ public sealed class Game
         return string.Join(Environment.NewLine, lines);
     }
 
+    /// <summary>
+    /// A scene loaded at the end of the last frame also gets its first frame, so that what is
+    /// printed is the started scene, as a player would first see it.
+    /// </summary>
     private void RunFrames(int frames, params KeyCode[] keys)
     {
+        string sceneName = null;
         for (int i = 0; i < frames && !HasQuit; i++)
+        {
+            sceneName = SceneManager.loadedSceneName;
             Application.RunFrame(FrameTime, keys);
+        }
+        if (sceneName != SceneManager.loadedSceneName && !HasQuit)
+            Application.RunFrame(FrameTime);
     }
 
     private static bool TryKeys(string[] words, int first, out KeyCode[] keys)
