@@ -19,8 +19,8 @@ public class MovementOrbit
     private List<MovementOrbitLine> _orbitLines;
 
     /// <summary>
-    /// pauseTimes must have at least as many entries as positions; movementSpeed must be non-zero
-    /// because travel times divide by it.
+    /// pauseTimes must have at least as many entries as positions; movementSpeed must be non-zero,
+    /// since time only advances by it. A travel segment lasts its length in distance units.
     /// </summary>
     public MovementOrbit(float movementSpeed, Vector3[] positions, int initialPositionIndex, float[] pauseTimes, 
         bool orbitLoop, bool reverse)
@@ -48,14 +48,12 @@ public class MovementOrbit
                 if (i < positions.Length - 1)
                 {
                     fl = Vector3.Distance(positions[i], positions[i + 1]);
-                    fl = fl / _movementSpeed;
                     line = new MovementOrbitLine(positions[i], positions[i + 1], fl);
                     _orbitLines.Add(line);
                 }
                 else
                 {
                     fl = Vector3.Distance(positions[i], positions[0]);
-                    fl = fl / _movementSpeed;
                     line = new MovementOrbitLine(positions[i], positions[0], fl);
                     _orbitLines.Add(line);
                 }
@@ -72,14 +70,12 @@ public class MovementOrbit
                 if (i < positions.Length - 1)
                 {
                     fl = Vector3.Distance(positions[i], positions[i + 1]);
-                    fl = fl / _movementSpeed;
                     line = new MovementOrbitLine(positions[i], positions[i + 1], fl);
                     _orbitLines.Add(line);
                 }
                 else
                 {
                     fl = Vector3.Distance(positions[i], positions[0]);
-                    fl = fl / _movementSpeed;
                     line = new MovementOrbitLine(positions[i], positions[0], fl);
                     _orbitLines.Add(line);
                 }
@@ -93,7 +89,6 @@ public class MovementOrbit
                 if (i > 0)
                 {
                     fl = Vector3.Distance(positions[i], positions[i - 1]);
-                    fl = fl / _movementSpeed;
                     line = new MovementOrbitLine(positions[i], positions[i - 1], fl);
                     _orbitLines.Add(line);
                 }
@@ -101,7 +96,6 @@ public class MovementOrbit
                 {
                     // At node 0 this adds a zero-length move, so its transition time is 0.
                     fl = Vector3.Distance(positions[i], positions[0]);
-                    fl = fl / _movementSpeed;
                     line = new MovementOrbitLine(positions[i], positions[0], fl);
                     _orbitLines.Add(line);
                 }

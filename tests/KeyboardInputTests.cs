@@ -23,4 +23,12 @@ public class KeyboardInputTests
         Assert.False(KeyboardInput.ClearLeftArrowKey);
         Assert.False(KeyboardInput.ClearJumpKey);
     }
+
+    [Fact]
+    public void KeysAsTextShowTheKeysHeldInTheFrame()
+    {
+        Game game = new Game("SCN1_MainMenuScene");
+        Assert.Contains("keys: udLrJc", game.Run("hold 1 left space"));
+        Assert.Contains("keys: UdlrjC", game.Run("hold 1 up c"));
+    }
 }

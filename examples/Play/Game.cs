@@ -132,6 +132,19 @@ public sealed class Game
         if (music != null)
             lines.Add($"music: {music.clip?.name} {(music.isPlaying ? "playing" : "stopped")}{(music.loop ? " looping" : "")} volume {music.volume:0.00}");
 
+        GameObject enemy = GameObject.FindGameObjectWithTag("Enemy");
+        if (enemy != null)
+            lines.Add($"enemy: {enemy.transform.position}");
+
+        if (Scenes.saw != null)
+        {
+            LineRenderer[] beams = Scenes.lightningCube.GetComponentsInChildren<LineRenderer>();
+            string beam = beams.Length == 0 ? "" : string.Join(" ", Array.ConvertAll(new[] { 0, 1, 2, 3 }, i => i < beams[0].positionCount ? beams[0].GetPosition(i).ToString() : ""));
+            lines.Add($"saw blade angle: {Scenes.saw.GetComponent<SawController>().rotatingGameObject.transform.localEulerAngles.y:0.0}, sign faces {Scenes.sign.transform.forward}");
+            lines.Add($"lightning beams: {beams.Length}, first: {beam}");
+            lines.Add($"detector line: {Scenes.detector.lr.GetPosition(0)} to {Scenes.detector.lr.GetPosition(1)}");
+        }
+
         if (Scenes.endCredits != null)
             lines.Add($"game over text: {(Scenes.endCredits.gameOverText.enabled ? "shown" : "hidden")}, esc hint: {(Scenes.endCredits.escText.activeSelf ? "shown" : "hidden")}");
 
