@@ -183,9 +183,9 @@ public sealed class Game
 
     private static string Heading(Vector3 forward)
     {
-        foreach (PlayerHeading heading in Enum.GetValues<PlayerHeading>())
+        var headings = new[] { (Vector3.forward, PlayerHeading.forward), (Vector3.back, PlayerHeading.back), (Vector3.left, PlayerHeading.left), (Vector3.right, PlayerHeading.right) };
+        foreach ((Vector3 direction, PlayerHeading heading) in headings)
         {
-            Vector3 direction = heading == PlayerHeading.forward ? Vector3.forward : heading == PlayerHeading.back ? Vector3.back : heading == PlayerHeading.left ? Vector3.left : Vector3.right;
             if (forward == direction)
                 return heading.ToString();
         }

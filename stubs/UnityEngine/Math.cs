@@ -136,7 +136,9 @@ namespace UnityEngine
             Vector3 f = forward.normalized;
             Vector3 r = Vector3.Cross(upwards, f).normalized;
             if (r == Vector3.zero)
-                r = Vector3.Cross(Vector3.forward, f).normalized == Vector3.zero ? Vector3.right : Vector3.Cross(Vector3.forward, f).normalized;
+                r = Vector3.Cross(Vector3.forward, f).normalized;
+            if (r == Vector3.zero)
+                r = Vector3.right;
             Vector3 u = Vector3.Cross(f, r);
             return FromBasis(r, u, f);
         }
