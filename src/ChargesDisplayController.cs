@@ -14,8 +14,8 @@ public class ChargesDisplayController : MonoBehaviour
     public void SetNumberOfCharges(int numberOfCharges)
     {
         chargesDisplayText.text = numberOfCharges.ToString();
-        // Each call starts another coroutine without stopping earlier ones, so fast changes leave
-        // several fades writing alpha together.
+        // An earlier fade still running is stopped, so only the newest one writes alpha.
+        StopAllCoroutines();
         StartCoroutine(ApplyGlowAnimation());
     }
 

@@ -59,12 +59,12 @@ public class DialogueDisplayController : MonoBehaviour
 
     public void DisplayDialogue(DialogueScriptableObject dialogue)
     {
-        // This stops any running PlayDialogue without clearing _dialogueIsPlaying, so if a
-        // dialogue was playing the new one does not start and the flag stays true until a skip or
-        // level reset.
+        // This stops any running PlayDialogue and clears _dialogueIsPlaying, so a dialogue that
+        // was playing is dropped without a message and the new one starts in its place.
         StopAllCoroutines();
         playerAudioSource.Stop();
         scientistAudioSource.Stop();
+        _dialogueIsPlaying = false;
         _currentDialogue = dialogue;
         if (!_dialogueIsPlaying)
         {

@@ -83,7 +83,8 @@ public class MovementOrbit
             for (int i = positions.Length - 1; i >= 0; i--)
             {
                 float fl;
-                fl = _pauseTimes[i] * _movementSpeed;
+                // Node 0's pause is taken once, at the start of the next pass.
+                fl = i > 0 ? _pauseTimes[i] * _movementSpeed : 0f;
                 MovementOrbitLine line = new MovementOrbitLine(positions[i], positions[i], fl);
                 _orbitLines.Add(line);
                 if (i > 0)
@@ -105,12 +106,13 @@ public class MovementOrbit
 
     public Vector3 GetCurrentPosition(float deltaTime)
     {
-        // Time is counted in distance units, so a segment of length 6 at speed 3 takes 2 seconds.
-        _myTime += deltaTime * _movementSpeed;
+        // Time is counted in distance units, so a segment of length 6 at speed 3 takes 2 seconds;
+        // in reverse it counts down.
         if (_reverse)
         {
-            _myTime = _myTime * -1;
+            deltaTime = deltaTime * -1;
         }
+        _myTime += deltaTime * _movementSpeed;
         
         // Recomputed every call; if every segment has time 0 the modulo below gives NaN.
         float totalTransitionTime = 0;
@@ -119,18 +121,22 @@ public class MovementOrbit
             totalTransitionTime += line.TransitionTime;
         }
 
-        // Wraps time so the path repeats; with reverse on, the sign flips on every call, so the
-        // value swaps between positive and negative.
+        // Wraps time so the path repeats; a negative time in reverse wraps back from the end, and
+        // the second modulo turns a sum that rounds to the full length into 0.
         float newTime = _myTime % totalTransitionTime;
+        if (newTime < 0)
+        {
+            newTime = (newTime + totalTransitionTime) % totalTransitionTime;
+        }
         float accumulatedTransitionTime = 0;
         int lineIndexToUse = 0;
         for (int i = 0; i < _orbitLines.Count; i++)
         {
             MovementOrbitLine line = _orbitLines[i];
             accumulatedTransitionTime += line.TransitionTime;
-            // Picks the first segment whose end time reaches newTime; if none does, index 0 is
-            // used.
-            if (accumulatedTransitionTime >= newTime)
+            // Picks the first segment whose end time passes newTime, so never one of time 0; if
+            // none does, index 0 is used.
+            if (accumulatedTransitionTime > newTime)
             {
                 lineIndexToUse = i;
                 break;
@@ -138,7 +144,7 @@ public class MovementOrbit
         }
         accumulatedTransitionTime -= _orbitLines[lineIndexToUse].TransitionTime;
         float f2 = newTime - accumulatedTransitionTime;
-        // A zero-time segment here gives NaN or infinity, which Lerp clamps to 0..1.
+        // The segment picked above has a time above 0 unless every segment has time 0.
         float percentage = f2 / _orbitLines[lineIndexToUse].TransitionTime;
         Vector3 result = Vector3.Lerp(_orbitLines[lineIndexToUse].StartPoint, _orbitLines[lineIndexToUse].EndPoint, percentage);
 

@@ -134,4 +134,17 @@ public class DialogueTests
         game.Run("press escape");
         Assert.Equal("SCN1_MainMenuScene", SceneManager.loadedSceneName);
     }
+
+    [Fact]
+    public void ADialogueDisplayedWhileAnotherPlaysStartsInItsPlaceAndFinishes()
+    {
+        Game game = new Game("Level11-Bad");
+        game.Run("wait 1");
+        Display.DisplayDialogue(Display.CurrentDialogue);
+        Assert.True(Display.DialogueIsPlaying);
+
+        string state = game.Run("wait 3.3");
+        Assert.Contains("DialogueHasFinished", state);
+        Assert.Contains("game over text: shown, esc hint: shown", state);
+    }
 }

@@ -30,6 +30,31 @@ public class EffectsTests
     }
 
     [Fact]
+    public void AnInactiveNodeStaysInTheEnemysOrbit()
+    {
+        Game game = new Game("Level1");
+        EnemyController enemy = GameObject.FindGameObjectWithTag("Enemy").GetComponent<EnemyController>();
+        enemy.nodeCollectionManager.GetComponentsInChildren<NodeController>()[1].gameObject.SetActive(false);
+        enemy.PrepareLevel();
+        enemy.EnterLevel();
+        game.Run("wait 1.3");
+        Assert.True(enemy.transform.position == new Vector3(4f, 0f, -1f));
+    }
+
+    [Fact]
+    public void AnOrbitInReverseTravelsBackAndNodeZeroWithNoPauseGivesAPosition()
+    {
+        Vector3[] nodes = { Vector3.zero, new Vector3(3f, 0f, 0f), new Vector3(0f, 4f, 0f) };
+        MovementOrbit reverse = new MovementOrbit(1f, nodes, 0, new float[3], true, true);
+        Assert.True(reverse.GetCurrentPosition(1f) == new Vector3(0f, 1f, 0f));
+        Assert.True(reverse.GetCurrentPosition(1f) == new Vector3(0f, 2f, 0f));
+
+        MovementOrbit forward = new MovementOrbit(1f, nodes, 0, new float[3], true, false);
+        Assert.True(forward.GetCurrentPosition(0f) == Vector3.zero);
+        Assert.True(forward.GetCurrentPosition(12f) == Vector3.zero);
+    }
+
+    [Fact]
     public void SawSpinsLightningBeamsReshapeDetectorLineFollowsAndSignFacesTheCamera()
     {
         Game game = new Game("Level1");

@@ -45,11 +45,11 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// t is clamped to 0..1; a NaN t counts as 0.
+        /// t is clamped to 0..1; a NaN t stays NaN.
         /// </summary>
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
         {
-            t = t > 1f ? 1f : (t > 0f ? t : 0f);
+            t = t > 1f ? 1f : (t < 0f ? 0f : t);
             return a + (b - a) * t;
         }
 
