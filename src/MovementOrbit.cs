@@ -39,22 +39,21 @@ public class MovementOrbit
         {
             for (int i = 0; i < positions.Length; i++)
             {
-                float fl;
                 // A pause is stored as pause times speed because GetCurrentPosition also scales
                 // time by speed, so it lasts pauseTimes[i] seconds.
-                fl = _pauseTimes[i] * _movementSpeed;
-                MovementOrbitLine line = new MovementOrbitLine(positions[i], positions[i], fl);
+                float transitionTime = _pauseTimes[i] * _movementSpeed;
+                MovementOrbitLine line = new MovementOrbitLine(positions[i], positions[i], transitionTime);
                 _orbitLines.Add(line);
                 if (i < positions.Length - 1)
                 {
-                    fl = Vector3.Distance(positions[i], positions[i + 1]);
-                    line = new MovementOrbitLine(positions[i], positions[i + 1], fl);
+                    transitionTime = Vector3.Distance(positions[i], positions[i + 1]);
+                    line = new MovementOrbitLine(positions[i], positions[i + 1], transitionTime);
                     _orbitLines.Add(line);
                 }
                 else
                 {
-                    fl = Vector3.Distance(positions[i], positions[0]);
-                    line = new MovementOrbitLine(positions[i], positions[0], fl);
+                    transitionTime = Vector3.Distance(positions[i], positions[0]);
+                    line = new MovementOrbitLine(positions[i], positions[0], transitionTime);
                     _orbitLines.Add(line);
                 }
             }
@@ -63,41 +62,39 @@ public class MovementOrbit
         {
             for (int i = 0; i < positions.Length - 1; i++)
             {
-                float fl;
-                fl = _pauseTimes[i] * _movementSpeed;
-                MovementOrbitLine line = new MovementOrbitLine(positions[i], positions[i], fl);
+                float transitionTime = _pauseTimes[i] * _movementSpeed;
+                MovementOrbitLine line = new MovementOrbitLine(positions[i], positions[i], transitionTime);
                 _orbitLines.Add(line);
                 if (i < positions.Length - 1)
                 {
-                    fl = Vector3.Distance(positions[i], positions[i + 1]);
-                    line = new MovementOrbitLine(positions[i], positions[i + 1], fl);
+                    transitionTime = Vector3.Distance(positions[i], positions[i + 1]);
+                    line = new MovementOrbitLine(positions[i], positions[i + 1], transitionTime);
                     _orbitLines.Add(line);
                 }
                 else
                 {
-                    fl = Vector3.Distance(positions[i], positions[0]);
-                    line = new MovementOrbitLine(positions[i], positions[0], fl);
+                    transitionTime = Vector3.Distance(positions[i], positions[0]);
+                    line = new MovementOrbitLine(positions[i], positions[0], transitionTime);
                     _orbitLines.Add(line);
                 }
             }
             for (int i = positions.Length - 1; i >= 0; i--)
             {
-                float fl;
                 // Node 0's pause is taken once, at the start of the next pass.
-                fl = i > 0 ? _pauseTimes[i] * _movementSpeed : 0f;
-                MovementOrbitLine line = new MovementOrbitLine(positions[i], positions[i], fl);
+                float transitionTime = i > 0 ? _pauseTimes[i] * _movementSpeed : 0f;
+                MovementOrbitLine line = new MovementOrbitLine(positions[i], positions[i], transitionTime);
                 _orbitLines.Add(line);
                 if (i > 0)
                 {
-                    fl = Vector3.Distance(positions[i], positions[i - 1]);
-                    line = new MovementOrbitLine(positions[i], positions[i - 1], fl);
+                    transitionTime = Vector3.Distance(positions[i], positions[i - 1]);
+                    line = new MovementOrbitLine(positions[i], positions[i - 1], transitionTime);
                     _orbitLines.Add(line);
                 }
                 else
                 {
                     // At node 0 this adds a zero-length move, so its transition time is 0.
-                    fl = Vector3.Distance(positions[i], positions[0]);
-                    line = new MovementOrbitLine(positions[i], positions[0], fl);
+                    transitionTime = Vector3.Distance(positions[i], positions[0]);
+                    line = new MovementOrbitLine(positions[i], positions[0], transitionTime);
                     _orbitLines.Add(line);
                 }
             }
@@ -143,12 +140,10 @@ public class MovementOrbit
             }
         }
         accumulatedTransitionTime -= _orbitLines[lineIndexToUse].TransitionTime;
-        float f2 = newTime - accumulatedTransitionTime;
+        float timeIntoLine = newTime - accumulatedTransitionTime;
         // The segment picked above has a time above 0 unless every segment has time 0.
-        float percentage = f2 / _orbitLines[lineIndexToUse].TransitionTime;
-        Vector3 result = Vector3.Lerp(_orbitLines[lineIndexToUse].StartPoint, _orbitLines[lineIndexToUse].EndPoint, percentage);
-
-        return result;
+        float percentage = timeIntoLine / _orbitLines[lineIndexToUse].TransitionTime;
+        return Vector3.Lerp(_orbitLines[lineIndexToUse].StartPoint, _orbitLines[lineIndexToUse].EndPoint, percentage);
     }
 
     #region ILevelEntity
