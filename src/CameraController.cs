@@ -122,7 +122,7 @@ public class CameraController : MonoBehaviour
 		
 		_targetPos = _target.transform.position;
 		
-		transform.position = CalculateCameraPosition(_targetPos, 0f,
+		transform.position = CalculateCameraPosition(_targetPos, _topViewCameraAngle,
 			_topViewCameraClipFrameDistance);
 		
 		// Looking straight down makes Vector3.up parallel to the view direction, so forward is
@@ -176,7 +176,7 @@ public class CameraController : MonoBehaviour
 		if (_cameraState == CameraMainState.topView)
 		{
 			
-			transform.position = CalculateCameraPosition(_targetPos, 0f, _cameraDistanceFromTarget);
+			transform.position = CalculateCameraPosition(_targetPos, _topViewCameraAngle, _cameraDistanceFromTarget);
 			GetComponent<Camera>().nearClipPlane = _topViewCameraClipFrameDistance;
 
 		}
@@ -337,17 +337,11 @@ public class CameraController : MonoBehaviour
 
 		// With distance d, angle 0 gives offset (0, d, 0) above the target, and π/2 gives (0, 0,
 		// -d) behind it.
-		var y = Mathf.Sin(angle +_sideViewCameraAngle) * _cameraDistanceFromTarget;
+		var y = Mathf.Sin(angle + _sideViewCameraAngle) * _cameraDistanceFromTarget;
 		
 		var z = Mathf.Cos(angle + _sideViewCameraAngle) * _cameraDistanceFromTarget;
 
-		const float x = 0f;
-
-		var v = new Vector3(x, y, z);
-
-		var r = pointOfInterest + v;
-
-		return r;
+		return pointOfInterest + new Vector3(0f, y, z);
 
 	}
 }
