@@ -131,7 +131,7 @@ public class DialogueDisplayController : MonoBehaviour
             }
             else if (dialogueLine.person == DialoguePerson.unknown)
             {
-                displayText += $"<b>Unknown:</b> ";
+                displayText += "<b>Unknown:</b> ";
                 dialogueDisplaySpeakerIcon.sprite = speakerIcon_Unknown;
                 scientistAudioSource.PlayOneShot(dialogueLine.audioFile);
             }

@@ -41,8 +41,8 @@ public class ElectricBeamController : MonoBehaviour
     {
         Vector3 p0 = transform.position;
         Vector3 p1 = GetRandomPointOnCube(transform.position, 0.2f);
-        Vector3 p2 = GetRandomPointOnCube(transform.position, 0.35f); ;
-        Vector3 p3 = GetRandomPointOnCube(transform.position, 0.50f); ;
+        Vector3 p2 = GetRandomPointOnCube(transform.position, 0.35f);
+        Vector3 p3 = GetRandomPointOnCube(transform.position, 0.50f);
 
         List<Vector3> otherVectors = new List<Vector3>();
         otherVectors.Add(p0);

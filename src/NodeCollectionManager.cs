@@ -18,10 +18,9 @@ public class NodeCollectionManager : MonoBehaviour
 
     private Transform[] GetFirstChildrenTransforms(Transform parent)
     {
-        Transform[] nodesTransforms;
         // This returns every descendant, inactive ones too, and the parent itself, so only direct
         // children are kept below.
-        nodesTransforms = parent.GetComponentsInChildren<Transform>(true);
+        Transform[] nodesTransforms = parent.GetComponentsInChildren<Transform>(true);
         // Sized to childCount, so every slot gets filled by exactly the direct children.
         Transform[] result = new Transform[parent.childCount];
         int j =0;
