@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// Jobs 11, 15 and 16: Level1's dialogue zone, the final level and the end credits.
+/// Level1's dialogue zone, the final level and the end credits.
 /// </summary>
 public class DialogueTests
 {

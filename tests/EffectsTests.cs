@@ -4,8 +4,8 @@ using UnityEngine.PostProcessing;
 using Xunit;
 
 /// <summary>
-/// Jobs 13, 14, 17 and 19 to 21: the enemy's patrol, the hazards' motion, the charges glow, the
-/// post-processing materials, the example wheel and the gizmos.
+/// The enemy's patrol, the hazards' motion, the charges glow, the post-processing materials, the
+/// example wheel and the gizmos.
 /// </summary>
 public class EffectsTests
 {

@@ -3,8 +3,8 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// Jobs 4 to 10 and 12, played on the host's Level1: the start, moving in both views, the camera,
-/// reset, death, the save point and the in-game menu.
+/// Played on the host's Level1: the start, moving in both views, the camera, reset, death, the
+/// save point and the in-game menu.
 /// </summary>
 public class LevelTests
 {

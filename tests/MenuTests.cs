@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// Jobs 1 to 3: the main menu's panels, starting a level from it, and quitting.
+/// The main menu's panels, starting a level from it, and quitting.
 /// </summary>
 public class MenuTests
 {
